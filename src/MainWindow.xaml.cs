@@ -134,7 +134,7 @@ namespace SC2_Lobby_Notificator
 
         public static void OpenLink(string url)
         {
-            try { Process.Start(url); }
+            try { Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }); }
             catch { }
         }
 
