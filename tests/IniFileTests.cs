@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using SC2_Lobby_Notificator;
 using Xunit;
 
 namespace SC2_Lobby_Notificator.Tests
