@@ -9,7 +9,7 @@ namespace SC2_Lobby_Notificator {
 
         [DllImport("kernel32")]
         private static extern long WritePrivateProfileString(byte[] section,
-            string key, string val, string filePath);
+            string key, byte[] val, string filePath);
 
         [DllImport("kernel32")]
         private static extern int GetPrivateProfileString(byte[] section,
@@ -32,17 +32,17 @@ namespace SC2_Lobby_Notificator {
         }
 
         public void WriteINI(string section, string key, string value) {
-            WritePrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section)), key, value, path);
+            WritePrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section) + "\0"), key, Encoding.GetEncoding("utf-8").GetBytes(value + "\0"), path);
         }
         public void DeleteSection(string section) {
             // A null key makes WritePrivateProfileString remove the whole section.
-            WritePrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section)), null, null, path);
+            WritePrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section) + "\0"), null, null, path);
         }
 
         public string ReadINI(string section, string key) {
             byte[] retVal = new byte[1024];
             // size is the number of bytes copied, so only that part of the buffer is decoded.
-            int size = GetPrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section)), key, null, retVal, 255, path);
+            int size = GetPrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section) + "\0"), key, null, retVal, 255, path);
             return Encoding.GetEncoding("utf-8").GetString(retVal, 0, size).Trim();
         }
 
