@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows;
 using Newtonsoft.Json.Linq;
 using Microsoft.Toolkit.Uwp.Notifications;
 
@@ -65,10 +66,11 @@ namespace SC2_Lobby_Notificator
             }, TaskCreationOptions.LongRunning);
         }
 
-        // One log line for MainWindow, printed after the next scan: time, map, status, region
+        // One log line for MainWindow, printed after the next scan: time, map, status, region.
+        // Added on the UI thread, which copies and clears the list.
         private void AddMessage(string status)
         {
-            MainWindow.messageFromLobby.Add(new string[] { DateTime.Now.ToString("[HH:mm:ss] "), mapName + " ", status, " on " + Region + "\n" });
+            Application.Current.Dispatcher.Invoke(() => MainWindow.messageFromLobby.Add(new string[] { DateTime.Now.ToString("[HH:mm:ss] "), mapName + " ", status, " on " + Region + "\n" }));
         }
     }
 }

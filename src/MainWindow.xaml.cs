@@ -117,7 +117,7 @@ namespace SC2_Lobby_Notificator
             {
                 try
                 {
-                    var webClient = new WebClient() { Encoding = Encoding.UTF8 };
+                    using var webClient = new WebClient() { Encoding = Encoding.UTF8 };
                     var rawJson = webClient.DownloadString(response);
                     // Static and written from the background scan, then read on the UI thread
                     // after the await to choose which connection message to log.
@@ -320,8 +320,8 @@ namespace SC2_Lobby_Notificator
                     // Get all active lobbies from region
                     var records = GetResponseAsJson(response);
 
-                    // Error catcher
-                    if (records == "") continue;
+                    // Error catcher, and a region with no active lobbies
+                    if (records == "" || records == "[]") continue;
 
                     // Delete brackets [...], rubbish at the end and the begining
                     records = records.Remove(records.Length - 2).Remove(0, 2);
@@ -343,7 +343,7 @@ namespace SC2_Lobby_Notificator
 
                         // A lobby notifies only once: its bnetRecordId is added to AnalyzedLobbies
                         // right after, and CanBeProcessed rejects ids already in that list.
-                        if (CanBeProcessed(isCreatedOnEU, lobbyId, mapName))
+                        if (Dispatcher.Invoke(() => CanBeProcessed(isCreatedOnEU, lobbyId, mapName)))
                         {
                             // Current lobby is not going to be processed anymore
                             Lobby newLob = new Lobby(lobbyJson);
@@ -493,18 +493,18 @@ namespace SC2_Lobby_Notificator
             }
         }
         /// <summary>
-        /// A checkbox click is forwarded to the selected row, which need not be the row under the
-        /// mouse.
+        /// A checkbox click is forwarded with the checkbox, whose row's map is the one toggled, as
+        /// the row menu's items act on the map of the row they were opened on.
         /// </summary>
-        private void CheckBoxCheckedEU(object sender, EventArgs args) => SearchOnEUStatus_Click(null, null);
-        private void CheckBoxCheckedUS(object sender, EventArgs args) => SearchOnUSStatus_Click(null, null);
+        private void CheckBoxCheckedEU(object sender, EventArgs args) => SearchOnEUStatus_Click(sender, null);
+        private void CheckBoxCheckedUS(object sender, EventArgs args) => SearchOnUSStatus_Click(sender, null);
 
-        private void OpenMapInfoEU_Click(object sender, RoutedEventArgs e) => OpenLink((MapsList.SelectedItem as Map).MapLinkEU);
-        private void OpenMapInfoUS_Click(object sender, RoutedEventArgs e) => OpenLink((MapsList.SelectedItem as Map).MapLinkUS);
+        private void OpenMapInfoEU_Click(object sender, RoutedEventArgs e) => OpenLink(((sender as FrameworkElement).DataContext as Map).MapLinkEU);
+        private void OpenMapInfoUS_Click(object sender, RoutedEventArgs e) => OpenLink(((sender as FrameworkElement).DataContext as Map).MapLinkUS);
 
         private void SearchOnEUStatus_Click(object sender, RoutedEventArgs e)
         {
-            var selectedMap = (Map)MapsList.SelectedItem;
+            var selectedMap = (Map)(sender as FrameworkElement).DataContext;
             if (selectedMap == null) return;
             for (int i = 0; i < MapsList.Items.Count; i++)
             {
@@ -533,7 +533,7 @@ namespace SC2_Lobby_Notificator
 
         private void SearchOnUSStatus_Click(object sender, RoutedEventArgs e)
         {
-            var selectedMap = (Map)MapsList.SelectedItem;
+            var selectedMap = (Map)(sender as FrameworkElement).DataContext;
             if (selectedMap == null) return;
             for (int i = 0; i < MapsList.Items.Count; i++)
             {
