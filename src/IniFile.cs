@@ -20,29 +20,29 @@ namespace SC2_Lobby_Notificator {
             path = inipath;
         }
 
-        // cut illegal and "unliked" parts off of the source string
-        private string CorruptStringForINIFile(string input) {
+        // brackets would end the section name, so they are written as "{" and "}" in quotes
+        private string EscapeStringForINIFile(string input) {
             return input.Replace("[", @"""{""").Replace("]", @"""}""");
         }
         /// <summary>
-        /// Reverses CorruptStringForINIFile so callers see the original section name.
+        /// Reverses EscapeStringForINIFile so callers see the original section name.
         /// </summary>
         private string recoverStringFromINIFile(string input) {
             return input.Replace(@"""{""", "[").Replace(@"""}""", "]");
         }
 
         public void WriteINI(string section, string key, string value) {
-            WritePrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section) + "\0"), key, Encoding.GetEncoding("utf-8").GetBytes(value + "\0"), path);
+            WritePrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(EscapeStringForINIFile(section) + "\0"), key, Encoding.GetEncoding("utf-8").GetBytes(value + "\0"), path);
         }
         public void DeleteSection(string section) {
             // A null key makes WritePrivateProfileString remove the whole section.
-            WritePrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section) + "\0"), null, null, path);
+            WritePrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(EscapeStringForINIFile(section) + "\0"), null, null, path);
         }
 
         public string ReadINI(string section, string key) {
             byte[] retVal = new byte[1024];
             // size is the number of bytes copied, so only that part of the buffer is decoded.
-            int size = GetPrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(CorruptStringForINIFile(section) + "\0"), key, null, retVal, 255, path);
+            int size = GetPrivateProfileString(Encoding.GetEncoding("utf-8").GetBytes(EscapeStringForINIFile(section) + "\0"), key, null, retVal, 255, path);
             return Encoding.GetEncoding("utf-8").GetString(retVal, 0, size).Trim();
         }
 
