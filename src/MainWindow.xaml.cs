@@ -118,11 +118,10 @@ namespace SC2_Lobby_Notificator
                 try
                 {
                     using var webClient = new WebClient() { Encoding = Encoding.UTF8 };
-                    var rawJson = webClient.DownloadString(response);
+                    json = webClient.DownloadString(response);
                     // Static and written from the background scan, then read on the UI thread
                     // after the await to choose which connection message to log.
                     ConnectionIsLost = false;
-                    json = rawJson;
                 }
                 catch { continue; }
                 return json;
@@ -386,20 +385,20 @@ namespace SC2_Lobby_Notificator
                 // Adding log to textbox
                 AppendText(mes[3], Brushes.Blue);
 
-                SolidColorBrush brushO = Brushes.Gray;
+                SolidColorBrush statusBrush = Brushes.Gray;
                 switch (mes[2])
                 {
                     case "STARTED":
-                        brushO = Brushes.Green;
+                        statusBrush = Brushes.Green;
                         break;
                     case "ABANDONED":
-                        brushO = Brushes.Red;
+                        statusBrush = Brushes.Red;
                         break;
                     case "OPENED":
-                        brushO = Brushes.Yellow;
+                        statusBrush = Brushes.Yellow;
                         break;
                 }
-                AppendText(mes[2], brushO);
+                AppendText(mes[2], statusBrush);
 
                 AppendText(mes[1], Brushes.White);
                 AppendText(mes[0], Brushes.Coral);
